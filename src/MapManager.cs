@@ -6,7 +6,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Vectrosity;
 
 public class MapManager : StateMachineBehaviour {
 

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A gem dropped in battle (pooled by BattleGemPool).
+public class BattleGem : MonoBehaviour {
+}

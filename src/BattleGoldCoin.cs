@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// A gold coin dropped in battle (pooled by GoldCoinPool).
+public class BattleGoldCoin : MonoBehaviour {
+}

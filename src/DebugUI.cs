@@ -1,0 +1,4 @@
+// Debug switches (off in release).
+public static class DebugUI {
+    public static bool DEBUG;
+}

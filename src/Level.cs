@@ -1,0 +1,4 @@
+// A battle level's kind.
+public class Level {
+    public enum Type { Normal, PuzzlePlatforms }
+}

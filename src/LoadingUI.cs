@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The loading scene's text, shown by TransitionScene.
+public class LoadingUI : MonoBehaviour {
+    static LoadingUI _i;
+
+    public Text loadingText;
+
+    void Awake() {
+        _i = this;
+        loadingText.gameObject.SetActive(false);
+    }
+
+    public static void Show() {
+        _i.loadingText.text = GM.L._("Loading");
+        _i.loadingText.gameObject.SetActive(true);
+    }
+}
