@@ -103,6 +103,12 @@ public static class MapScene {
         ui.cardPrefab.gameObject.AddComponent<Text>();
         Player.Prefab(ui.cardPrefab.gameObject);
 
+        Transform debug = Go("DebugPanel", t).transform;
+        Btn("DebugShopButton", debug, "Shop").onClick.AddListener(map.DebugShop);
+        Btn("DebugBattleButton", debug, "Battle").onClick.AddListener(map.DebugBattle);
+        Btn("DebugExploreButton", debug, "Explore").onClick.AddListener(map.DebugExplore);
+        Btn("DebugSkipToBossButton", debug, "Boss").onClick.AddListener(map.DebugSkipToBoss);
+
         StatusUI status = Add<StatusUI>("StatusUI", null);
         status.hullText = Txt("HullText", status.transform);
         status.goldText = Txt("GoldText", status.transform);

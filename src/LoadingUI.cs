@@ -12,7 +12,9 @@ public class LoadingUI : MonoBehaviour {
         loadingText.gameObject.SetActive(false);
     }
 
+    // The old scene is gone by now, so the save also holds what its OnDestroy wrote.
     public static void Show() {
+        GM.SG.SaveToDisk();
         _i.loadingText.text = GM.L._("Loading");
         _i.loadingText.gameObject.SetActive(true);
     }
