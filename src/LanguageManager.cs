@@ -20,8 +20,8 @@ public class LanguageManager {
     int _column;
 
     public LanguageManager() {
-        foreach (string line in Resources.Load<TextAsset>("Localization").text.Replace("\\n", "\n").Split('\n')) {
-            string[] cells = line.TrimEnd('\r').Split('\t');
+        foreach (string line in Resources.Load<TextAsset>("Localization").text.Split('\n')) {
+            string[] cells = line.TrimEnd('\r').Replace("\\n", "\n").Split('\t');
             if (cells[0] != "") _rows[cells[0]] = cells;
         }
         Languages = new List<string>(_rows["Key"]);

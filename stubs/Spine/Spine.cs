@@ -6,9 +6,9 @@ public class SkeletonAnimation : MonoBehaviour {
     public float duration = 1;
     public Spine.AnimationState state;
 
-    void Awake() => state = new();
+    void Awake() { state = new Spine.AnimationState(); }
     void Start() { if (AnimationName != null) state.SetAnimation(0, AnimationName, false, duration); }
-    void Update() => state.Update(Time.deltaTime);
+    void Update() { state.Update(Time.deltaTime); }
 }
 
 namespace Spine {
@@ -20,13 +20,17 @@ namespace Spine {
         float _time, _length;
 
         public void SetAnimation(int trackIndex, string name, bool loop, float duration) {
-            _name = name; _track = trackIndex; _loop = loop; _length = duration; _time = _loops = 0;
+            _name = name;
+            _track = trackIndex;
+            _loop = loop;
+            _length = duration;
+            _time = _loops = 0;
         }
         public void Update(float delta) {
             if (_name == null || (_time += delta) < _length) return;
             _time -= _length;
             if (!_loop) _name = null;
-            Complete?.Invoke(this, _track, ++_loops);
+            if (Complete != null) Complete(this, _track, ++_loops);
         }
     }
 }

@@ -3,10 +3,17 @@ using UnityEngine;
 
 public struct UniWebViewEdgeInsets {
     public int top, left, bottom, right;
-    public UniWebViewEdgeInsets(int top, int left, int bottom, int right) { this.top = top; this.left = left; this.bottom = bottom; this.right = right; }
+    public UniWebViewEdgeInsets(int top, int left, int bottom, int right) {
+        this.top = top;
+        this.left = left;
+        this.bottom = bottom;
+        this.right = right;
+    }
 }
 
-public static class UniWebViewHelper { public static int screenHeight = 1920; }
+public static class UniWebViewHelper {
+    public static int screenHeight = 1920;
+}
 
 public class UniWebView : MonoBehaviour, IScreenLine {
     public event System.Func<UniWebView, bool> OnWebViewShouldClose;
@@ -14,10 +21,13 @@ public class UniWebView : MonoBehaviour, IScreenLine {
     public string html, url;
     public bool shown;
 
-    public void LoadHTMLString(string htmlString, string baseUrl) { html = htmlString; url = baseUrl; }
-    public void Show() => shown = true;
-    public void Hide() => shown = false;
-    public string ScreenLine => shown ? "webview: " + url : null;
+    public void LoadHTMLString(string htmlString, string baseUrl) {
+        html = htmlString;
+        url = baseUrl;
+    }
+    public void Show() { shown = true; }
+    public void Hide() { shown = false; }
+    public string ScreenLine { get { return shown ? "webview: " + url : null; } }
 
     // The web view takes the back key while it shows, so the scene behind does not see it.
     void Update() {

@@ -3,5 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class Upsight {
-    public static void sendContentRequest(string placement, bool showOverlay, bool animate, Dictionary<string, object> data) => Player.Print("upsight: " + placement);
+    public static void sendContentRequest(string placement, bool showOverlay, bool animate, Dictionary<string, object> data) {
+        Player.Print("upsight: " + placement);
+    }
 }
