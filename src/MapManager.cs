@@ -617,6 +617,7 @@ public class MapManager : StateMachineBehaviour {
             return;
         }
 
+        RemoveCard(card);
         switch (card.spec.type) {
         case MapCard.Type.Movement:
             if (card.spec.stringParam == "move_shop") {
@@ -647,7 +648,6 @@ public class MapManager : StateMachineBehaviour {
             }
             break;
         }
-        RemoveCard(card);
     }
 
     public void CardSelect_Enter() {
