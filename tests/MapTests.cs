@@ -4,208 +4,304 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using S = MapManager.States;
-using B = SaveGame.BattleState;
-using T = MapNode.Type;
+using States = MapManager.States;
+using BattleState = SaveGame.BattleState;
+using NodeType = MapNode.Type;
+using LevelType = Level.Type;
 
 public class MapTests : IDisposable {
     public void Dispose() => Assert.Equal(0, Player.errors);
-    static string Lv => Application.loadedLevelName;
-    static bool Sh(string s) => Game.Shows(s);
-    static S St => (S)MapManager.I.StateMachine.GetState();
-    static SaveGame G => GM.SG;
-    static BattleParams P => BattleManager.battleParams;
-    static void Until(Func<bool> f) { for (int i = 0; i < 600 && !f(); i++) Player.Step(); }
-    static MapNode N(int i) => Player.Find("MapNode_" + i).GetComponent<MapNode>();
-    static MapNode[] Ns => Player.Find("MapNodeContainer").GetComponentsInChildren<MapNode>();
-    static string Types => string.Join(",", Ns.Select(n => n.type + (n.onLand ? "L" : "")));
-    static void Tap() { Until(() => Sh("Tap to go on")); Player.Tap(); }
-    static string Go(Action<SaveGame> f = null) {
+
+    static string Level => Application.loadedLevelName;
+    static bool Shows(string text) => Game.Shows(text);
+    static States State => (States)MapManager.I.StateMachine.GetState();
+    static SaveGame Save => GM.SG;
+    static BattleParams BattleParams => BattleManager.battleParams;
+
+    static void StepUntil(Func<bool> done) {
+        for (int i = 0; i < 600 && !done(); i++) {
+            Player.Step();
+        }
+    }
+
+    static MapNode Node(int i) => Player.Find("MapNode_" + i).GetComponent<MapNode>();
+    static MapNode[] Nodes => Player.Find("MapNodeContainer").GetComponentsInChildren<MapNode>();
+    static string NodeLayout => string.Join(",", Nodes.Select(n => n.type + (n.onLand ? "L" : "")));
+
+    static void TapToGoOn() {
+        StepUntil(() => Shows("Tap to go on"));
+        Player.Tap();
+    }
+
+    static string StartMap(Action<SaveGame> setup = null) {
         BattleManager.battleParams = new BattleParams();
         return Game.Start("Map", s => {
             PlayerPrefs.SetInt("DebugSkipTutorials", 1);
             s.mapSeed = 5;
             s.SetEvent("Dialog.ClarenceCard", true);
-            f?.Invoke(s);
-            for (int i = 1; i < 3; i++) s.SetEvent("Dialog." + GM.BOARDS[s.mapBoard] + i, true);
+            if (setup != null) {
+                setup(s);
+            }
+            for (int i = 1; i < 3; i++) {
+                s.SetEvent("Dialog." + GM.BOARDS[s.mapBoard] + i, true);
+            }
         });
     }
+
     [Fact]
-    public void Start() {
-        string d = Game.Start("Map", s => PlayerPrefs.SetInt("DebugSkipTutorials", 1));
-        string t = Types;
+    public void NewGameAndResume() {
+        string data = Game.Start("Map", s => PlayerPrefs.SetInt("DebugSkipTutorials", 1));
+        string layout = NodeLayout;
         Player.Wait(1);
-        Assert.True(GM.paused && G.mapSeed != 0);
-        Until(() => Lv == "Dialog");
+        Assert.True(GM.paused && Save.mapSeed != 0);
+        StepUntil(() => Level == "Dialog");
         Player.Step();
-        Assert.True(Sh("DialogText: Welcome to the cove."));
-        var c = G.mapCards.ToList();
-        Assert.True(c.Count == 3 && c[0] == "Cards/BuyersGuide" && c.All(p => Resources.Load<MapCardSpec>(p).IsActionCard));
+        Assert.True(Shows("DialogText: Welcome to the cove."));
+        var cards = Save.mapCards.ToList();
+        Assert.Equal((3, "Cards/BuyersGuide"), (cards.Count, cards[0]));
+        Assert.All(cards, path => Assert.True(Resources.Load<MapCardSpec>(path).IsActionCard));
         Player.Tap();
-        Until(() => Lv == "Map");
-        Game.Start("Map", null, d);
-        Assert.Equal(t, Types);
+        StepUntil(() => Level == "Map");
+        Game.Start("Map", null, data);
+        Assert.Equal(layout, NodeLayout);
         Player.Wait(1);
-        Assert.True(St == S.MapTurnStart && !GM.paused);
-        Assert.Equal(c, G.mapCards);
+        Assert.Equal((States.MapTurnStart, false), (State, GM.paused));
+        Assert.Equal(cards, Save.mapCards);
     }
+
     [Fact]
-    public void Turn() {
-        Go(s => s.mapCards.Add("Cards/FullSail"));
-        for (int i = 1; i < 12; i++) N(i).AssignType(T.Shark);
+    public void TurnRollsSailsAndResolvesTheNode() {
+        StartMap(s => s.mapCards.Add("Cards/FullSail"));
+        for (int i = 1; i < 12; i++) {
+            Node(i).AssignType(NodeType.Shark);
+        }
         Player.Wait(1);
         Player.Touch();
-        Assert.Equal(S.Roll, St);
-        var r = new List<string>();
-        Func<string> t = () => Player.Find("DiceResult").GetComponent<Text>().text;
-        Until(() => t() != "");
+        Assert.Equal(States.Roll, State);
+        var shown = new List<string>();
+        Func<string> dice = () => Player.Find("DiceResult").GetComponent<Text>().text;
+        StepUntil(() => dice() != "");
         Assert.DoesNotContain("sound: ShipMove", Game.printed);
-        Until(() => { r.Add(t()); return St == S.CardSelect; });
-        int p = G.mapPos;
-        Assert.Equal(Enumerable.Range(1, p).Reverse().Select(i => i + ""), r.Where(x => x != "").Distinct());
-        Assert.True(p > 1 && p < 7 && Sh("Boss in " + (43 - p)) && Sh("Card0: * Full Sail"));
+        StepUntil(() => {
+            shown.Add(dice());
+            return State == States.CardSelect;
+        });
+        int rolled = Save.mapPos;
+        Assert.Equal(Enumerable.Range(1, rolled).Reverse().Select(i => i + ""), shown.Where(x => x != "").Distinct());
+        Assert.InRange(rolled, 2, 6);
+        Assert.True(Shows("Boss in " + (43 - rolled)) && Shows("Card0: * Full Sail"));
         Player.Click("Card0");
-        Tap();
-        Assert.True(G.mapPos == p + 2 && Sh("Hull 4/5"));
+        TapToGoOn();
+        Assert.True(Save.mapPos == rolled + 2 && Shows("Hull 4/5"));
         Player.Wait(1);
-        Assert.Equal(S.MapTurnStart, St);
+        Assert.Equal(States.MapTurnStart, State);
     }
+
     [Theory, InlineData(60, "BuyCard", 10), InlineData(40, "NotEnoughGold", 40)]
-    public void Buy(int g, string snd, int left) {
-        Go(s => s.gold = g);
+    public void BuyCard(int gold, string sound, int goldLeft) {
+        StartMap(s => s.gold = gold);
         Player.Wait(1);
         Player.Click("BuyButton");
-        Assert.Contains("sound: " + snd, Game.printed);
+        Assert.Contains("sound: " + sound, Game.printed);
         Player.Wait(1);
-        Assert.True(St == S.MapTurnStart && G.gold == left && Sh("Gold " + left) && Sh("Card0: ") == g > 50);
-        Assert.Equal(g > 50 ? 1 : 0, G.mapCards.Count(p => Resources.Load<MapCardSpec>(p).IsActionCard));
+        Assert.Equal((States.MapTurnStart, goldLeft), (State, Save.gold));
+        Assert.True(Shows("Gold " + goldLeft));
+        Assert.Equal(gold > 50, Shows("Card0: "));
+        Assert.Equal(gold > 50 ? 1 : 0, Save.mapCards.Count(path => Resources.Load<MapCardSpec>(path).IsActionCard));
     }
+
     [Fact]
-    public void Discard() {
-        Go(s => { s.mapCards.AddRange(Enumerable.Repeat("Cards/FullSail", 7)); s.mapUnresolvedCard = "Cards/Rope"; });
-        Tap();
-        Assert.True(Sh("Too many cards!") && Sh("Card0: * ") && Sh("Card7: * Rope") && !Sh("SkipButton"));
+    public void FullHandMustDiscard() {
+        StartMap(s => {
+            s.mapCards.AddRange(Enumerable.Repeat("Cards/FullSail", 7));
+            s.mapUnresolvedCard = "Cards/Rope";
+        });
+        TapToGoOn();
+        Assert.True(Shows("Too many cards!") && Shows("Card0: * ") && Shows("Card7: * Rope") && !Shows("SkipButton"));
         Player.Click("Card7");
-        Assert.True(St == S.MapTurnStart && !Sh("BuyButton") && G.mapCards.Count == 7 && !G.mapCards.Contains("Cards/Rope"));
+        Assert.Equal((States.MapTurnStart, 7), (State, Save.mapCards.Count));
+        Assert.False(Shows("BuyButton"));
+        Assert.DoesNotContain("Cards/Rope", Save.mapCards);
     }
+
     [Theory, InlineData("Bounty", 10, 40), InlineData("Thieves", 10, 0), InlineData("Repair", 0, 0)]
-    public void Card(string c, int g, int g2) {
-        Go(s => { s.gold = g; s.mapUnresolvedCard = "Cards/" + c; });
-        Until(() => Sh("DrawnCard: " + c));
-        Tap();
+    public void EventCardOnTap(string card, int gold, int goldAfter) {
+        StartMap(s => {
+            s.gold = gold;
+            s.mapUnresolvedCard = "Cards/" + card;
+        });
+        StepUntil(() => Shows("DrawnCard: " + card));
+        TapToGoOn();
         Player.Wait(1);
-        Assert.True(G.gold == g2 && G.GetSkillItem("Hull") == 5 && G.mapUnresolvedCard == "" && St == S.MapTurnStart);
+        Assert.Equal((goldAfter, 5, "", States.MapTurnStart), (Save.gold, Save.GetSkillItem("Hull"), Save.mapUnresolvedCard, State));
     }
+
     [Theory]
-    [InlineData(B.BattleLost, 3, 20, 2, 20, "Map")]
-    [InlineData(B.BossBattleLost, 3, 43, 2, 33, "Map")]
-    [InlineData(B.BattleLost, 1, 20, 5, 0, "Title")]
-    public void Lost(B b, int h, int p, int h2, int p2, string lvl) {
-        Go(s => { s.battleState = b; s.SetSkillItem("Hull", h); s.mapPos = p; });
-        P.mapCardBonus = "x";
+    [InlineData(BattleState.BattleLost, 3, 20, 2, 20, "Map")]
+    [InlineData(BattleState.BossBattleLost, 3, 43, 2, 33, "Map")]
+    [InlineData(BattleState.BattleLost, 1, 20, 5, 0, "Title")]
+    public void LostBattle(BattleState state, int hull, int pos, int hullAfter, int posAfter, string level) {
+        StartMap(s => {
+            s.battleState = state;
+            s.SetSkillItem("Hull", hull);
+            s.mapPos = pos;
+        });
+        BattleParams.mapCardBonus = "x";
         Player.Wait(.6f);
-        Until(() => G.mapPos == p2 && Lv == lvl);
-        Assert.True(G.GetSkillItem("Hull") == h2 && G.mapPos == p2 && Lv == lvl && P.mapCardBonus == "");
-        Assert.Equal(lvl == "Title", G.mapSeed == 0);
+        StepUntil(() => Save.mapPos == posAfter && Level == level);
+        Assert.Equal((hullAfter, posAfter, level, ""), (Save.GetSkillItem("Hull"), Save.mapPos, Level, BattleParams.mapCardBonus));
+        Assert.Equal(level == "Title", Save.mapSeed == 0);
     }
+
     [Theory, InlineData(0), InlineData(1)]
-    public void Nodes(int done) {
-        Action<SaveGame> f = s => s.completedBoards = done;
-        Go(f);
-        var t = Ns.Select(x => x.type).ToList();
-        int n = t.Count;
-        Assert.Equal(Resources.Load<MapBoardSpec>("Boards/PirateCove").nodes.Length, n);
-        for (int i = 0; i < n; i++) {
-            T? e = i == n - 1 ? T.Boss : i == 0 || done == 0 && i < 15 ? T.Normal : i % 12 == 0 ? T.Shop : null;
-            Assert.True(e == null ? t[i] < T.Shop : t[i] == e);
+    public void NodeTypesFollowRules(int completed) {
+        Action<SaveGame> setup = s => s.completedBoards = completed;
+        StartMap(setup);
+        var types = Nodes.Select(n => n.type).ToList();
+        int count = types.Count;
+        Assert.Equal(Resources.Load<MapBoardSpec>("Boards/PirateCove").nodes.Length, count);
+        for (int i = 0; i < count; i++) {
+            NodeType? expected = i == count - 1 ? NodeType.Boss
+                : i == 0 || completed == 0 && i < 15 ? NodeType.Normal
+                : i % 12 == 0 ? NodeType.Shop
+                : null;
+            Assert.True(expected == null ? types[i] < NodeType.Shop : types[i] == expected);
         }
-        Assert.Contains(T.Battle, t);
-        string a = Types;
-        Go(f);
-        Assert.Equal(a, Types);
+        Assert.Contains(NodeType.Battle, types);
+        string layout = NodeLayout;
+        StartMap(setup);
+        Assert.Equal(layout, NodeLayout);
     }
+
+    // Hand: SaltedBeef (Card0), Rope (Card1), Cannonade (Card2).
     [Theory]
     [InlineData("Thieves", "Card0", 50, "")]
     [InlineData("Thieves", "SkipButton", 20, "")]
     [InlineData("ManOverboard", "Card1", 50, "")]
     [InlineData("Pirates", "Card2", 50, "damage_all")]
-    public void Respond(string c, string b, int g, string bonus) {
-        Go(s => { s.gold = 50; s.mapCards.AddRange(new[] { "Cards/SaltedBeef", "Cards/Rope", "Cards/Cannonade" }); s.mapUnresolvedCard = "Cards/" + c; });
-        Until(() => Sh("SkipButton"));
-        Assert.True(Sh("Card0: * ") && Sh("Card1: * ") == (c == "ManOverboard") && Sh("Card2: * ") == (bonus != ""));
-        Player.Click(b);
+    public void ResponseCard(string card, string clicked, int goldAfter, string bonus) {
+        StartMap(s => {
+            s.gold = 50;
+            s.mapCards.AddRange(new[] { "Cards/SaltedBeef", "Cards/Rope", "Cards/Cannonade" });
+            s.mapUnresolvedCard = "Cards/" + card;
+        });
+        StepUntil(() => Shows("SkipButton"));
+        Assert.True(Shows("Card0: * "));
+        Assert.Equal(card == "ManOverboard", Shows("Card1: * "));
+        Assert.Equal(bonus != "", Shows("Card2: * "));
+        Player.Click(clicked);
         Player.Wait(1.5f);
-        Assert.True(G.gold == g && G.GetSkillItem("CardsDisabled") == 0 && P.mapCardBonus == bonus);
-        Assert.True(bonus == "" ? G.battleState == B.None && St == S.MapTurnStart : G.battleState == B.BattleLost);
+        Assert.Equal((goldAfter, 0, bonus), (Save.gold, Save.GetSkillItem("CardsDisabled"), BattleParams.mapCardBonus));
+        Assert.Equal(bonus == "" ? BattleState.None : BattleState.BattleLost, Save.battleState);
+        if (bonus == "") {
+            Assert.Equal(States.MapTurnStart, State);
+        }
+        if (clicked == "Card0") {
+            Assert.DoesNotContain("Cards/SaltedBeef", Save.mapCards);
+        }
     }
+
     [Theory, InlineData(0, 24), InlineData(2, 23)]
-    public void MoveShop(int sir, int to) {
-        Go(s => { s.mapPos = 20; s.mapTargetPos = 21; s.mapCards.Add("Cards/BuyersGuide"); s.SetSkillItem("MoveCardsReversed", sir); });
-        N(20).AssignType(0); N(22).AssignType(0); N(23).AssignType(T.Treasure);
-        var sh = Player.Find("Ship").GetComponent<MapShip>();
-        Assert.True(sh.Position == N(20).transform.position && sh.FacingDirection == N(21).transform.position - N(20).transform.position && Sh("Boss in 23") && Sh("StatusSirens") == sir > 0);
-        Until(() => St == S.CardSelect);
-        Assert.Equal(21, G.mapPos);
+    public void MoveToShop(int sirens, int target) {
+        StartMap(s => {
+            s.mapPos = 20;
+            s.mapTargetPos = 21;
+            s.mapCards.Add("Cards/BuyersGuide");
+            s.SetSkillItem("MoveCardsReversed", sirens);
+        });
+        Node(20).AssignType(NodeType.Normal);
+        Node(22).AssignType(NodeType.Normal);
+        Node(23).AssignType(NodeType.Treasure);
+        var ship = Player.Find("Ship").GetComponent<MapShip>();
+        Assert.Equal(Node(20).transform.position, ship.Position);
+        Assert.Equal(Node(21).transform.position - Node(20).transform.position, ship.FacingDirection);
+        Assert.True(Shows("Boss in 23"));
+        Assert.Equal(sirens > 0, Shows("StatusSirens"));
+        StepUntil(() => State == States.CardSelect);
+        Assert.Equal(21, Save.mapPos);
         Player.Click("Card0");
-        Until(() => G.mapPos != 21);
-        Assert.Equal(to, G.mapPos);
+        StepUntil(() => Save.mapPos != 21);
+        Assert.Equal(target, Save.mapPos);
     }
+
     [Theory, InlineData("ShopYesButton", "Shop"), InlineData("ShopNoButton", "Map")]
-    public void Shop(string b, string lvl) {
-        Go(s => { s.mapPos = 23; s.mapTargetPos = 24; });
-        Until(() => Sh("ShopText"));
-        Player.Click(b);
+    public void ShopNode(string button, string level) {
+        StartMap(s => {
+            s.mapPos = 23;
+            s.mapTargetPos = 24;
+        });
+        StepUntil(() => Shows("ShopText"));
+        Player.Click(button);
         Player.Wait(.5f);
-        Assert.Equal(lvl == "Shop", Sh("BannerText: SHOP"));
+        Assert.Equal(level == "Shop", Shows("BannerText: SHOP"));
         Player.Wait(1.5f);
-        Assert.True(Lv == lvl && (lvl == "Shop" || St == S.MapTurnStart));
+        Assert.Equal(level, Level);
+        if (level != "Shop") {
+            Assert.Equal(States.MapTurnStart, State);
+        }
     }
+
     [Theory, InlineData("GhostShip", "BATTLE!", 4, false), InlineData("ExploreRuins", "EXPLORE!", 1, true)]
-    public void Leave(string c, string ban, int id, bool ex) {
-        Go(s => s.mapUnresolvedCard = "Cards/" + c);
-        Tap();
+    public void BattleAndExplore(string card, string banner, int boardId, bool explore) {
+        StartMap(s => s.mapUnresolvedCard = "Cards/" + card);
+        TapToGoOn();
         Player.Wait(.5f);
-        Assert.True(Sh("BannerText: " + ban) && G.battleState == (ex ? B.PuzzleLost : B.BattleLost));
-        Until(() => Lv == "Battle");
-        Assert.True(P.boardId == id && P.isExplore == ex && P.enemySetId == (ex ? "" : "Ghosts") && (P.levelType == Level.Type.PuzzlePlatforms) == ex);
+        Assert.True(Shows("BannerText: " + banner));
+        Assert.Equal(explore ? BattleState.PuzzleLost : BattleState.BattleLost, Save.battleState);
+        StepUntil(() => Level == "Battle");
+        Assert.Equal((boardId, explore, explore ? "" : "Ghosts"), (BattleParams.boardId, BattleParams.isExplore, BattleParams.enemySetId));
+        Assert.Equal(explore, BattleParams.levelType == LevelType.PuzzlePlatforms);
     }
+
     [Theory, InlineData(0, 42, 0), InlineData(5, 58, 6)]
-    public void Boss(int b, int p, int id) {
-        Go(s => { s.mapBoard = b; s.mapPos = p; s.SetEvent("Dialog.Volcano3", true); });
+    public void BossBattle(int board, int pos, int boardId) {
+        StartMap(s => {
+            s.mapBoard = board;
+            s.mapPos = pos;
+            s.SetEvent("Dialog.Volcano3", true);
+        });
         Player.Wait(1);
         Player.Click("DiceButton");
-        Until(() => Sh("BannerText: BOSS BATTLE!"));
-        Assert.Equal(B.BossBattleLost, G.battleState);
-        Until(() => Lv != "Map");
+        StepUntil(() => Shows("BannerText: BOSS BATTLE!"));
+        Assert.Equal(BattleState.BossBattleLost, Save.battleState);
+        StepUntil(() => Level != "Map");
         Player.Step();
-        Assert.True(P.boardId == id && P.levelId == GM.BOSS_LEVELS[b]);
-        Assert.Equal(b == 0, Sh("DialogText: The cove's boss waits."));
+        Assert.Equal((boardId, GM.BOSS_LEVELS[board]), (BattleParams.boardId, BattleParams.levelId));
+        Assert.Equal(board == 0, Shows("DialogText: The cove's boss waits."));
         Player.Tap();
-        Until(() => Lv == "Battle");
-        Assert.Equal(b == 0, G.GetEvent("Dialog.PirateCove3"));
+        StepUntil(() => Level == "Battle");
+        Assert.Equal(board == 0, Save.GetEvent("Dialog.PirateCove3"));
     }
-    [Theory, InlineData("DebugShopButton", "Shop"), InlineData("DebugBattleButton", "Battle"), InlineData("DebugExploreButton", "Battle"), InlineData("DebugSkipToBossButton", "Map")]
-    public void Debug(string b, string lvl) {
-        Go();
+
+    [Theory]
+    [InlineData("DebugShopButton", "Shop")]
+    [InlineData("DebugBattleButton", "Battle")]
+    [InlineData("DebugExploreButton", "Battle")]
+    [InlineData("DebugSkipToBossButton", "Map")]
+    public void DebugButtons(string button, string level) {
+        StartMap();
         Player.Wait(1);
-        Player.Click(b);
+        Player.Click(button);
         Player.Wait(2);
-        Assert.True(Lv == lvl && Game.printed.Contains("level: Loading") && P.isExplore == b.Contains("Explore"));
-        Assert.Equal(lvl == "Map", Sh("Boss in 2"));
+        Assert.Equal((level, button.Contains("Explore")), (Level, BattleParams.isExplore));
+        Assert.Contains("level: Loading", Game.printed);
+        Assert.Equal(level == "Map", Shows("Boss in 2"));
     }
+
     [Fact]
     public void Banner() {
-        Go();
-        Until(() => Sh("BannerText: SET SAIL!"));
+        StartMap();
+        StepUntil(() => Shows("BannerText: SET SAIL!"));
         Player.Wait(1);
-        Assert.True(Sh("BannerText: SET SAIL!"));
+        Assert.True(Shows("BannerText: SET SAIL!"));
         Player.Wait(.5f);
-        Assert.False(Sh("BannerText"));
+        Assert.False(Shows("BannerText"));
         MapManager.I.mapUI.bannerUI.ShowWithDiceBonus("A", "B");
         Player.Wait(3);
-        Assert.True(Sh("BannerText: A") && Sh("DiceBonusText: B") && Game.printed.Contains("sound: DiceBonus"));
+        Assert.True(Shows("BannerText: A") && Shows("DiceBonusText: B"));
+        Assert.Contains("sound: DiceBonus", Game.printed);
         Player.Tap();
         Player.Wait(.5f);
-        Assert.False(Sh("BannerText"));
+        Assert.False(Shows("BannerText"));
     }
 }
