@@ -93,7 +93,6 @@ namespace UnityEngine {
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         // The engine's old shortcut properties.
         public Animation animation { get { return GetComponent<Animation>(); } }
@@ -121,10 +120,6 @@ namespace UnityEngine {
         public Vector3 position {
             get { return _parent == null ? localPosition : _parent.position + localPosition; }
             set { localPosition = _parent == null ? value : value - _parent.position; }
-        }
-        public Quaternion rotation {
-            get { return Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
-            set { eulerAngles = value.eulerAngles; }
         }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
@@ -163,13 +158,10 @@ namespace UnityEngine {
         public Coroutine StartCoroutine(string methodName) {
             return StartCoroutine((IEnumerator)Player.Method(GetType(), methodName).Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() { Player.StopRoutines(this); }
     }
 
-    public class ScriptableObject : Object {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-    }
+    public class ScriptableObject : Object { }
 
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction {

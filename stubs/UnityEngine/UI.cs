@@ -9,7 +9,6 @@ namespace UnityEngine.Events {
     public class UnityEvent {
         internal List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 }
