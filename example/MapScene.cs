@@ -9,8 +9,7 @@ public static class MapScene {
     }
 
     static GameObject Go(string name, Transform parent, bool active = true) {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
+        GameObject go = global::Build.Obj(name, parent);
         go.SetActive(active);
         return go;
     }
