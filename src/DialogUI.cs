@@ -35,8 +35,8 @@ public class DialogUI : MonoBehaviour {
             dialogText.text = text;
             return;
         }
+        // The loading scene on the way to the next level writes the save.
         GM.SG.SetEvent("Dialog." + _id, true);
-        GM.SG.SaveToDisk();
         enabled = false;
         GM.AM.LoadLevel(_nextLevel);
     }
