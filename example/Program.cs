@@ -45,6 +45,8 @@ public static class Program {
                 break;
             }
         }
+        // The end of the input stands for the player closing the game.
+        Player.Close();
     }
 
     // Sets the data folder, starts the game's managers, registers the scene builders and loads the

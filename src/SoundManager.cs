@@ -26,6 +26,12 @@ public class SoundManager : MonoBehaviour {
         _click = Resources.Load<AudioClip>("Effects/UI_click");
     }
 
+    // Kept across scenes, so it goes after the scene's objects when the game closes: the save then
+    // holds what their OnDestroy put in it.
+    void OnDestroy() {
+        GM.SG.SaveToDisk();
+    }
+
     public void PlayClick() {
         PlayEffectOnce(_click);
     }

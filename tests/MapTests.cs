@@ -224,6 +224,29 @@ public class MapTests : IDisposable {
         Assert.Equal(target, Save.mapPos);
     }
 
+    // Closing the game keeps a move still sailing and then a drawn card for the next start.
+    [Fact]
+    public void CloseMidTurnAndResume() {
+        string data = StartMap(s => {
+            s.mapPos = 20;
+            s.mapTargetPos = 21;
+            s.mapCards.Add("Cards/FullSail");
+        });
+        StepUntil(() => State == States.CardSelect);
+        Player.Click("Card0");
+        Player.Step();
+        Player.Close();
+        Game.Start("Map", null, data);
+        StepUntil(() => Shows("DrawnCard: "));
+        string drawn = Player.Screen().Find(line => line.StartsWith("DrawnCard: "));
+        Assert.Equal((23, 0), (Save.mapPos, Save.mapCards.Count));
+        Player.Close();
+        Game.Start("Map", null, data);
+        StepUntil(() => Shows("DrawnCard: "));
+        Assert.True(Shows(drawn));
+        Assert.Equal(23, Save.mapPos);
+    }
+
     [Theory, InlineData("ShopYesButton", "Shop"), InlineData("ShopNoButton", "Map")]
     public void ShopNode(string button, string level) {
         StartMap(s => {

@@ -162,14 +162,13 @@ public class PartsTests {
         Assert.Equal(reset, text.font.characterInfo == null);
     }
 
-    [Theory, InlineData(false, 1), InlineData(true, .5f)]
+    [Theory, InlineData(false, 1), InlineData(true, 1.25f)]
     public void Outline(bool bestFit, float offset) {
         NicerOutline outline = null;
         RunScene(() => {
             var text = Txt("O", null, "x");
             text.resizeTextForBestFit = bestFit;
-            text.resizeTextMaxSize = 61;
-            text.cachedTextGenerator.fontSizeUsedForBestFit = 30;
+            text.resizeTextMaxSize = 5;
             outline = text.gameObject.AddComponent<NicerOutline>();
         });
         var vertex = new UIVertex { color = new Color32(9, 9, 9, 255) };

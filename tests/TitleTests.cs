@@ -150,10 +150,11 @@ public class TitleTests {
         ClickAll("LanguageButton");
         AssertShows("LanguageButtonText: English");
         ClickAll("LanguageButton", "BackButton");
-        Player.Step(3);
+        AssertShows("LoadingText: Lädt...");
+        Player.Step();
         Assert.Equal("Title", Level);
-        Assert.True(Printed("level: Loading"));
         AssertShows("GameLogo [Logo_DE]", "BackButton");
+        Assert.False(Shows("AgreementText") || Shows("PlayButton"));
         Assert.False(SoundManager.VOEnabled);
         ClickAll("MoreSettingsButton");
         AssertShows("LanguageButtonText: Deutsch");
@@ -227,10 +228,9 @@ public class TitleTests {
         Player.Tap();
         AssertShows("DialogText: Pick a card");
         Player.Tap();
-        Player.Step();
         Assert.Equal("Loading", Level);
         AssertShows("LoadingText: Loading...");
-        Player.Step(2);
+        Player.Step();
         Assert.Equal("Map", Level);
         Game.Start("Title", null, data);
         Open("PlayButton");

@@ -80,6 +80,19 @@ public class TutorialTests : IDisposable {
         Assert.True(GM.SG.GetEvent("Tutorial.Map.Move"));
     }
 
+    [Fact]
+    public void IntroPastItsCardsStaysSeenAfterClose() {
+        StartMap(s => { });
+        Player.Click("DiceButton");
+        TapLines();
+        AssertShows("TutorialText: Take these");
+        Player.Close();
+        Game.Start("Map", null, Application.persistentDataPath);
+        Player.Wait(1);
+        Assert.False(Shows("TutorialText"));
+        Assert.Equal(new[] { "Cards/Rope", "Cards/SaltedBeef", "Cards/TakeTheWheel" }, GM.SG.mapCards);
+    }
+
     [Theory, InlineData(1), InlineData(0)]
     public void TutorialsShowOnceAndNotWhenSkipped(int skip) {
         StartMap(s => {

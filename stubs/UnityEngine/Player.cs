@@ -27,6 +27,7 @@ namespace UnityEngine {
         internal static bool building;
         internal static int frame;
         internal static double now;
+        static bool _loaded, _closed;
         static Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         static Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
@@ -42,11 +43,12 @@ namespace UnityEngine {
         public static void Load(string scene) {
             nextLevel = scene;
             EndFrame();
-            Frame();
+            Settle();
         }
 
         public static void Step(int frames = 1) {
             for (int i = 0; i < frames && !quit; i++) Frame();
+            Settle();
         }
 
         public static void Wait(float seconds) { Step((int)Math.Ceiling(seconds / deltaTime - 1e-4)); }
@@ -64,22 +66,32 @@ namespace UnityEngine {
                     if (button != null || handlers.Count > 0) break;
                 }
             });
+            Settle();
             return true;
         }
 
         public static void Tap() {
             Input.Press(false);
-            Frame();
+            Step();
         }
 
         public static void Touch() {
             Input.touches.Add(new Touch { phase = TouchPhase.Began });
-            Frame();
+            Step();
         }
 
         public static void Key(KeyCode key) {
             Input.keys.Add(key);
-            Frame();
+            Step();
+        }
+
+        // Closes the game as the engine does: OnApplicationQuit to every live behaviour, then every
+        // object destroyed, the loaded scene's before the ones kept across scenes.
+        public static void Close() {
+            if (_closed) return;
+            _closed = true;
+            foreach (var b in objects.SelectMany(o => o.comps).OfType<Behaviour>().Where(b => b.live).ToList()) Call(b, "OnApplicationQuit");
+            foreach (var go in objects.Where(o => o.transform.parent == null).OrderBy(o => o.keep).ToList()) Kill(go);
         }
 
         public static GameObject Find(string name) { return GameObject.Find(name); }
@@ -96,12 +108,12 @@ namespace UnityEngine {
         }
 
         public static void Reset() {
-            foreach (var go in objects.ToList()) Kill(go);
+            Close();
             objects.Clear();
             routines.Clear();
             doomed.Clear();
             nextLevel = null;
-            quit = false;
+            quit = _loaded = _closed = false;
             errors = 0;
             Input.Clear();
         }
@@ -113,9 +125,15 @@ namespace UnityEngine {
             }
         }
 
+        // A level loaded at the end of a frame is drawn only after the next frame has run its Start.
+        static void Settle() {
+            while (_loaded && !quit) Frame();
+        }
+
         // One frame: Start, the event system's clicks, Update, coroutines, LateUpdate, then the
-        // destroys and the level load that the frame asked for.
+        // destroys and the level load that the frame asked for; a quit closes the game after it.
         static void Frame(Action events = null) {
+            _loaded = false;
             frame++;
             now += deltaTime;
             var live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps).OfType<Behaviour>().Where(b => b.live).ToList();
@@ -134,6 +152,7 @@ namespace UnityEngine {
             foreach (var b in live) if (b.live && b.started) Call(b, "LateUpdate");
             EndFrame();
             Input.Clear();
+            if (quit) Close();
         }
 
         static void EndFrame() {
@@ -148,6 +167,7 @@ namespace UnityEngine {
             if (nextLevel == null) return;
             string level = nextLevel;
             nextLevel = null;
+            _loaded = true;
             foreach (var go in objects.Where(o => o.transform.parent == null && !o.keep).ToList()) Kill(go);
             Application.loadedLevelName = level;
             Print("level: " + level);

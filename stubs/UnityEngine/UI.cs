@@ -39,8 +39,10 @@ namespace UnityEngine.UI {
         public void SetVerticesDirty() { }
     }
 
+    // No glyphs are drawn, so every text fits at its largest size.
     public class TextGenerator {
-        public int fontSizeUsedForBestFit;
+        internal Text text;
+        public int fontSizeUsedForBestFit { get { return text.resizeTextForBestFit ? text.resizeTextMaxSize : text.fontSize; } }
     }
 
     public class Text : Graphic, IScreenLine {
@@ -51,7 +53,7 @@ namespace UnityEngine.UI {
         public float lineSpacing = 1f;
         public bool supportRichText = true, resizeTextForBestFit;
         public int resizeTextMaxSize = 40;
-        public TextGenerator cachedTextGenerator = new TextGenerator();
+        public TextGenerator cachedTextGenerator { get { return new TextGenerator { text = this }; } }
         public void FontTextureChanged() { }
         public string ScreenLine { get { return name + ": " + (text ?? string.Empty).Replace("\n", " / "); } }
     }
