@@ -16,8 +16,8 @@ public static class ClassUtils
 	
 	public static bool BitmaskSetAtIndex (int bitmask, int index)
 	{
-		// Compares with > 0, so only indices 0 to 30 can read as set.
-		return (IndexToBitmask(index) & bitmask) > 0;
+		// Compares with != 0, so index 31 (the sign bit) reads as set too.
+		return (IndexToBitmask(index) & bitmask) != 0;
 	}
 	
 	public static int SetBitmaskAtIndex (int bitmask, int index)

@@ -360,6 +360,7 @@ public class MapManager : StateMachineBehaviour {
 
     private void AcquireCardDrawFinished(MapCard card) {
         GM.SG.mapUnresolvedCard = string.Empty;
+        mapUI.CardsInteractable = true;
         AddCard(card, true);
         mapUI.RepositionCards();
 

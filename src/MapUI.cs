@@ -114,10 +114,9 @@ public class MapUI : MonoBehaviour {
         }
     }
 
-    // The hand rises, clickable, while a card is to be chosen.
+    // The hand rises while a card is to be chosen.
     public void StartCardSelect() {
         ShowCards();
-        hand.interactable = true;
         hand.transform.localPosition = new Vector3(0f, 40f, 0f);
     }
 

@@ -213,10 +213,11 @@ public class TutorialUI : MonoBehaviour {
 		_hidden = true;
 		this.gameObject.SetActive(false);
 		if(_tutorialCompleteCallback != null) {
-			_tutorialCompleteCallback();
-			// Cleared after the call, so a callback that starts another tutorial has its own
-			// callback overwritten.
+			// Cleared before the call, so a callback that starts another tutorial keeps that
+			// tutorial's own callback.
+			Action callback = _tutorialCompleteCallback;
 			_tutorialCompleteCallback = null;
+			callback();
 		}
 	}
 

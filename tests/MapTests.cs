@@ -99,15 +99,23 @@ public class MapTests : IDisposable {
 
     [Theory, InlineData(60, "BuyCard", 10), InlineData(40, "NotEnoughGold", 40)]
     public void BuyCard(int gold, string sound, int goldLeft) {
-        StartMap(s => s.gold = gold);
+        StartMap(s => {
+            s.gold = gold;
+            s.mapCards.Add("Cards/FullSail");
+        });
         Player.Wait(1);
         Player.Click("BuyButton");
         Assert.Contains("sound: " + sound, Game.printed);
         Player.Wait(1);
         Assert.Equal((States.MapTurnStart, goldLeft), (State, Save.gold));
         Assert.True(Shows("Gold " + goldLeft));
-        Assert.Equal(gold > 50, Shows("Card0: "));
-        Assert.Equal(gold > 50 ? 1 : 0, Save.mapCards.Count(path => Resources.Load<MapCardSpec>(path).IsActionCard));
+        Assert.Equal(gold > 50, Shows("Card1: "));
+        Assert.Equal(gold > 50 ? 2 : 1, Save.mapCards.Count(path => Resources.Load<MapCardSpec>(path).IsActionCard));
+        // The hand can still be played after the purchase.
+        Player.Touch();
+        StepUntil(() => State == States.CardSelect);
+        Assert.True(Player.Click("Card0"));
+        Assert.Contains("sound: Card", Game.printed);
     }
 
     [Fact]

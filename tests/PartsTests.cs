@@ -232,7 +232,7 @@ public class PartsTests {
     public void EnumAndBits() {
         Assert.Equal(MapNode.Type.Boss, ParseEnum<MapNode.Type>("bOSS"));
         Assert.Throws<ArgumentException>(() => ParseEnum<MapNode.Type>("Nope"));
-        Assert.False(BitmaskSetAtIndex(SetBitmaskAtIndex(0, 31), 31));
+        Assert.True(BitmaskSetAtIndex(SetBitmaskAtIndex(0, 31), 31));
         Assert.True(BitmaskSetAtIndex(SetBitmaskAtIndex(0, 32), 0));
     }
 }
