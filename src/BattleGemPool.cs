@@ -25,7 +25,7 @@ public class BattleGemPool : MonoBehaviour {
 		
         // poolSize must be positive, because Next wraps the index modulo poolSize.
         for(int i = 0; i < poolSize; i++) {
-			var obj = (BattleGem)Instantiate(battleGemPrefab, Vector3.zero, Quaternion.identity);
+			var obj = Instantiate(battleGemPrefab, Vector3.zero, Quaternion.identity);
             obj.gameObject.SetActive(false);
             obj.transform.parent = transform;
 			obj.name = battleGemPrefab.name + "_" + i;

@@ -27,7 +27,7 @@ public class GoldCoinPool : MonoBehaviour {
 		
         // poolSize must be above zero, or the modulo in Next divides by zero.
         for(int i = 0; i < poolSize; i++) {
-			var obj = (BattleGoldCoin)Instantiate(goldCoinPrefab, Vector3.zero, Quaternion.identity);
+			var obj = Instantiate(goldCoinPrefab, Vector3.zero, Quaternion.identity);
             obj.gameObject.SetActive(false);
             obj.transform.parent = transform;
 			obj.name = goldCoinPrefab.name + "_" + i;

@@ -53,7 +53,7 @@ public class TutorialUI : MonoBehaviour {
 
 		WaitFor = string.Empty;
 
-		_tutorialArrow = (TutorialArrow)Instantiate(tutorialArrowPrefab);
+		_tutorialArrow = Instantiate(tutorialArrowPrefab);
 		_tutorialArrow.name = tutorialArrowPrefab.name;
 		_tutorialArrow.Hide();
 
