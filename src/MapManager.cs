@@ -525,10 +525,10 @@ public class MapManager : StateMachineBehaviour {
         // that card arrives with _moveComplete already true, so it goes straight to resolving the
         // node.
         if (!_moveComplete) {
-            bool tutWho = TutorialUI.I.Show("Map.Move");
+            bool moveTutorialShown = TutorialUI.I.Show("Map.Move");
             // During the move tutorial, the player is given a movement card if they have none, so
             // the tutorial step can be completed.
-            if (tutWho && !HasMovementCard()) {
+            if (moveTutorialShown && !HasMovementCard()) {
                 CreateCard(new MapCard(defaultCardDeck.cards.Find((spec) => { return spec.cardName == "MapCard.TakeTheWheel"; })));
                 mapUI.RepositionCards();
             }
@@ -881,18 +881,18 @@ public class MapManager : StateMachineBehaviour {
                 MoveShip(card.spec.intParam);
                 return;
             case "move_treasure":
-                int nearest = FindNearestNode(MapNode.Type.Treasure, 20);
+                int nearestTreasure = FindNearestNode(MapNode.Type.Treasure, 20);
                 // A search result of 0 means no target within 20 nodes, so the turn simply
                 // continues.
-                if (nearest != 0) {
-                    MoveShip(nearest);
+                if (nearestTreasure != 0) {
+                    MoveShip(nearestTreasure);
                     return;
                 }
                 break;
             case "move_battle":
-                int nearest2 = FindNearestNode(MapNode.Type.Battle, 20);
-                if (nearest2 != 0) {
-                    MoveShip(nearest2);
+                int nearestBattle = FindNearestNode(MapNode.Type.Battle, 20);
+                if (nearestBattle != 0) {
+                    MoveShip(nearestBattle);
                     return;
                 }
                 break;
